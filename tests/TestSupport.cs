@@ -39,7 +39,7 @@ namespace Cyrolor.Update.Tests
     public static void SetSettings(string root, string backup = "", bool beta = false, string host = "http://localhost:1")
     {
       var file = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-      var doc = File.Exists(file) ? XDocument.Load(file) : new XDocument(new XElement("configuration"));
+      var doc = XDocument.Load(file);
       doc.Root.Element("appSettings")?.Remove();
       XElement Add(string key, string value) => new XElement("add", new XAttribute("key", key), new XAttribute("value", value));
       doc.Root.AddFirst(new XElement("appSettings", Add("Main.CyrolorRoot", root), Add("Main.Backup", backup), Add("Main.DownloadBeta", beta.ToString()), Add("Main.UpdateHost", host)));
