@@ -119,7 +119,7 @@ namespace Cyrolor.Update
       if (File.Exists(releasefilename))
       {
         JObject objmetadata = JObject.Parse(File.ReadAllText(releasefilename));
-        _currentreleasetimestamp = DateTime.Parse(objmetadata.Root.SelectToken("ReleaseDate").ToString());
+        _currentreleasetimestamp = objmetadata.Root.SelectToken("ReleaseDate").Value<DateTime>();
       }
       ucStatusDownloadInfo.SetStatus(UserControls.UCStatus.StatusEnum.Success);
       if (_currentreleasetimestamp == _newReleaseData.ReleaseDate)
@@ -290,7 +290,17 @@ namespace Cyrolor.Update
         kvp.Add(new KeyValuePair<string, string>("LicenseKey", _licensekey??string.Empty));
         kvp.Add(new KeyValuePair<string, string>("Beta", _beta.ToString()));
         req.Content = new FormUrlEncodedContent(kvp);
-        var res = client.SendAsync(req).Result;
+        HttpResponseMessage res;
+        try
+        {
+          res = client.SendAsync(req).Result;
+        }
+        catch (AggregateException ex)
+        {
+          ucStatusDownloadInfo.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+          ucStatusDownloadInfo.TaskInfo = ex.GetBaseException().Message;
+          return false;
+        }
         if (!res.IsSuccessStatusCode)
         {
           ucStatusDownloadInfo.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
@@ -458,12 +468,27 @@ namespace Cyrolor.Update
         var folderstobackup = _modules.Where(a => a.AvailableOnSystem);
         ucStatusUpdaten.TaskInfo = @"Backup maken...0%";
         var backupdestionation = Path.Combine(_backuproot, DateTime.Now.ToString("dd-MM-yyyy HH_mm"));
-        if (!Directory.Exists(backupdestionation))
-          Directory.CreateDirectory(backupdestionation);
+        try
+        {
+          if (!Directory.Exists(backupdestionation))
+            Directory.CreateDirectory(backupdestionation);
+        }
+        catch (Exception ex)
+        {
+          ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+          ucStatusUpdaten.TaskInfo = ex.Message;
+          return false;
+        }
         var t = Task.Factory.StartNew(() => { SelectedDirectoryCopy(folderstobackup, backupdestionation, (counter1, totalfiles) => { Invoke(new Action(() => { ucStatusUpdaten.TaskInfo = string.Format(@"Backup maken...{0}%", counter1 * 100 / totalfiles); })); }); });
         while (!t.IsCompleted)
         {
           Application.DoEvents();
+        }
+        if (t.IsFaulted)
+        {
+          ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+          ucStatusUpdaten.TaskInfo = t.Exception.GetBaseException().Message;
+          return false;
         }
 
         // configuratiefiles backup (cyrolor root folder)
@@ -481,6 +506,12 @@ namespace Cyrolor.Update
           while (!t.IsCompleted)
           {
             Application.DoEvents();
+          }
+          if (t.IsFaulted)
+          {
+            ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+            ucStatusUpdaten.TaskInfo = t.Exception.GetBaseException().Message;
+            return false;
           }
         }
 
@@ -500,6 +531,12 @@ namespace Cyrolor.Update
           {
             Application.DoEvents();
           }
+          if (t.IsFaulted)
+          {
+            ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+            ucStatusUpdaten.TaskInfo = t.Exception.GetBaseException().Message;
+            return false;
+          }
         }
 
         if (this.Disposing || this.IsDisposed)
@@ -512,6 +549,12 @@ namespace Cyrolor.Update
       foreach (var sourcefolder in _modules.Where(a => a.AvailableOnSystem))
       {
         var count = 0;
+        if (sourcefolder.ReleaseFolder == null)
+        {
+          ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+          ucStatusUpdaten.TaskInfo = $"De release bevat geen map {sourcefolder.ReleaseFoldername}.";
+          return false;
+        }
         var diSource = new DirectoryInfo(sourcefolder.ReleaseFolder);
         foreach (var fi in diSource.GetFiles())
         {
@@ -548,14 +591,18 @@ namespace Cyrolor.Update
                                              }
                                              if (FileForCopy(file))
                                              {
-                                               try
+                                               for (var deleted = false; !deleted && !stopprocess;)
                                                {
-                                                 file.Delete();
-                                               }
-                                               catch
-                                               {
-                                                 Invoke(new MethodInvoker(() => { if (MessageBoxEx.Show(this, "Het volgende bestand kan niet worden vervangen:" + Environment.NewLine + Environment.NewLine + file.FullName + Environment.NewLine + Environment.NewLine + "Controleer of dit bestand in gebruik is.", "Cyrolor Update Tool", MessageBoxButtons.RetryCancel,
-                                                                                                    MessageBoxIcon.Warning) == DialogResult.Cancel) stopprocess = true; }));
+                                                 try
+                                                 {
+                                                   file.Delete();
+                                                   deleted = true;
+                                                 }
+                                                 catch
+                                                 {
+                                                   Invoke(new MethodInvoker(() => { if (MessageBoxEx.Show(this, "Het volgende bestand kan niet worden vervangen:" + Environment.NewLine + Environment.NewLine + file.FullName + Environment.NewLine + Environment.NewLine + "Controleer of dit bestand in gebruik is.", "Cyrolor Update Tool", MessageBoxButtons.RetryCancel,
+                                                                                                      MessageBoxIcon.Warning) == DialogResult.Cancel) stopprocess = true; }));
+                                                 }
                                                }
                                              }
                                            }
@@ -579,6 +626,12 @@ namespace Cyrolor.Update
       while (!t1.IsCompleted)
       {
         Application.DoEvents();
+      }
+      if (t1.IsFaulted)
+      {
+        ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
+        ucStatusUpdaten.TaskInfo = t1.Exception.GetBaseException().Message;
+        return false;
       }
 
       // aanpassing dot Net 4.8 (bij Release Date = 21-06-2020)
@@ -736,7 +789,7 @@ namespace Cyrolor.Update
       {
         foreach (var modufolder in modu.Folders)
         {
-          var targetdir = backupRootFolder + modufolder.Folder;
+          var targetdir = Path.Combine(backupRootFolder, modufolder.Folder.TrimStart(Path.DirectorySeparatorChar));
           DirectoryCopy(modufolder.FolderFull, targetdir, null, ref counter1, totalfiles, action);
         }
       }
@@ -798,8 +851,9 @@ namespace Cyrolor.Update
           {
             file.CopyTo(temppath, false);
           }
-          catch
+          catch (IOException) when (File.Exists(temppath))
           {
+            // bestaand bestand blijft staan (backup van dezelfde minuut)
           }
         }
       }

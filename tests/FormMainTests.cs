@@ -88,6 +88,11 @@ namespace Cyrolor.Update.Tests
           Assert.That(Step(form, "ucStatusDownloadInfo"), Is.EqualTo("Foutbericht van server: NotFound"));
         }
       }
+      SetSettings(root);
+      using (var form = ShowFormMain())
+      {
+        Assert.That(Step(form, "ucStatusDownloadInfo"), Does.Contain("refused"));
+      }
     }
 
     [Test]
@@ -168,6 +173,81 @@ namespace Cyrolor.Update.Tests
           Assert.That(form.Updaten(), Is.True);
           Assert.That(Step(form, "ucStatusUpdaten"), Is.EqualTo("Gereed. Server gestart."));
           Assert.That(File.ReadAllText(services).Trim(), Is.EqualTo("Cyrolor Communication Service;Stopped;Automatic"));
+        }
+      }
+    }
+
+    [Test]
+    public void Update_RetriesALockedFileAndStopsWhenTheReleaseOrTheFilesFailIt()
+    {
+      var root = NewFolder("install");
+      CopyExe(Path.Combine(root, "Server"), "CyrolorServer.exe");
+      var data = Path.Combine(root, "Server", "Data.bin");
+      var inSubfolder = Path.Combine(root, "Server", "Sub", "Sub.dll");
+      File.WriteAllText(data, "old");
+      var saved = NewFolder("saved");
+      var releases = NewFolder("releases");
+      Directory.Delete(Path.Combine(NewRelease(releases, "stable", 1, 20000), "Server"), true);
+      Environment.SetEnvironmentVariable("windir", TestDirectory);
+      var stamps = new string[0];
+      using (var server = new UpdateServerStandIn(releases))
+      {
+        try
+        {
+          SetSettings(root, host: server.Host);
+          using (var form = ShowFormMain())
+          {
+            Assert.That(form.DowloadRelease(), Is.True);
+            Assert.That(form.Updaten(), Is.False);
+            Assert.That(Step(form, "ucStatusUpdaten"), Is.EqualTo("De release bevat geen map Server."));
+          }
+          NewRelease(releases, "stable", 2, 20000);
+          SetSettings(root, saved, host: server.Host);
+          using (var form = ShowFormMain())
+          {
+            Assert.That(form.DowloadRelease(), Is.True);
+            // the saved copies' folder, then the folder of this minute's copy, cannot be written
+            Lock(saved, true);
+            Assert.That(form.Updaten(), Is.False);
+            Lock(saved, false);
+            stamps = new[] { DateTime.Now, DateTime.Now.AddMinutes(1) }.Select(a => NewFolder("saved", a.ToString("dd-MM-yyyy HH_mm"))).ToArray();
+            foreach (var stamp in stamps)
+              Lock(stamp, true);
+            Assert.That(form.Updaten(), Is.False);
+            Assert.That(File.ReadAllText(data), Is.EqualTo("old"));
+            foreach (var stamp in stamps)
+              Lock(stamp, false);
+
+            // a file in use: Retry once it is free
+            var answered = 0;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+                          {
+                            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(a => !(a is FormMain));
+                            if (box == null)
+                              return;
+                            Lock(data, false);
+                            answered++;
+                            box.DialogResult = DialogResult.Retry;
+                          };
+            Lock(data, true);
+            timer.Start();
+            Assert.That(form.Updaten(), Is.True);
+            timer.Dispose();
+            Assert.That(answered, Is.EqualTo(1));
+            Assert.That(File.ReadAllBytes(data), Has.Length.EqualTo(20000));
+
+            // a subfolder that cannot be deleted
+            NewFolder("install", "Server", "Sub");
+            File.WriteAllText(inSubfolder, "old");
+            Lock(inSubfolder, true);
+            Assert.That(form.Updaten(), Is.False);
+          }
+        }
+        finally
+        {
+          foreach (var path in stamps.Concat(new[] { saved, data, inSubfolder }).Where(a => File.Exists(a) || Directory.Exists(a)))
+            Lock(path, false);
         }
       }
     }

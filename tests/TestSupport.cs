@@ -66,6 +66,16 @@ namespace Cyrolor.Update.Tests
       return form;
     }
 
+    // chattr: a file or folder that even root can neither change nor delete, as one in use or without rights
+    public static void Lock(string path, bool locked)
+    {
+      using (var process = Process.Start(new ProcessStartInfo("chattr", (locked ? "+i \"" : "-i \"") + path + "\"") { UseShellExecute = false }))
+      {
+        process.WaitForExit();
+        Assert.That(process.ExitCode, Is.Zero, "chattr " + path);
+      }
+    }
+
     public static string Step(Form form, string name)
     {
       return ((UCStatus)form.Controls.Find(name, true)[0]).TaskInfo;
