@@ -37,7 +37,7 @@ namespace Cyrolor.Update
 
     DateTime _currentreleasetimestamp;
 
-    string _carmenroot;
+    string _cyrolorroot;
     string _backuproot;
     string _licensekey;
     string _unzippath; // zip release wordt hier tijdelijk uitgepakt
@@ -63,7 +63,7 @@ namespace Cyrolor.Update
       {
         Directory.CreateDirectory(_settingsroot);
       }
-      _carmenroot = ConfigurationManager.AppSettings["Main.CyrolorRoot"];
+      _cyrolorroot = ConfigurationManager.AppSettings["Main.CyrolorRoot"];
       _backuproot = ConfigurationManager.AppSettings["Main.Backup"];
       if (ConfigurationManager.AppSettings["Main.DownloadBeta"] != null)
         _beta = Convert.ToBoolean(ConfigurationManager.AppSettings["Main.DownloadBeta"]);
@@ -129,7 +129,7 @@ namespace Cyrolor.Update
         buttonXOK.Enabled = true;
         return;
       }
-      using (var frm = new FormUpdateInfo(_newReleaseData, _modules.Any(a => a.Module == CyrolorModulesEnum.Server && a.AvailableOnSystem == true), _carmenroot, _backuproot) { StartPosition = FormStartPosition.CenterParent })
+      using (var frm = new FormUpdateInfo(_newReleaseData, _modules.Any(a => a.Module == CyrolorModulesEnum.Server && a.AvailableOnSystem == true), _cyrolorroot, _backuproot) { StartPosition = FormStartPosition.CenterParent })
       {
         if (frm.ShowDialog(this) != DialogResult.OK)
         {
@@ -173,14 +173,14 @@ namespace Cyrolor.Update
 
     bool CheckModules()
     {
-      if (!Directory.Exists(_carmenroot))
+      if (!Directory.Exists(_cyrolorroot))
       {
         using (var dlg = new FolderBrowserDialog())
         {
           dlg.Description = "Selecteer de map met Cyrolor programmatuur.";
           if (dlg.ShowDialog(this) == DialogResult.OK)
           {
-            _carmenroot = dlg.SelectedPath;
+            _cyrolorroot = dlg.SelectedPath;
           }
           else
           {
@@ -189,12 +189,12 @@ namespace Cyrolor.Update
           }
         }
       }
-      if (!Directory.Exists(_carmenroot))
+      if (!Directory.Exists(_cyrolorroot))
       {
         ucStatus1CheckModules.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
         return false;
       }
-      if (!SearchForModules(_carmenroot))
+      if (!SearchForModules(_cyrolorroot))
       {
         ucStatus1CheckModules.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
         return false;
@@ -255,7 +255,7 @@ namespace Cyrolor.Update
               }
               var folderdat = new ModuleData.FolderData();
               folderdat.FolderFull = Path.GetDirectoryName(file);
-              folderdat.Folder = folderdat.FolderFull?.Replace(_carmenroot, string.Empty);
+              folderdat.Folder = folderdat.FolderFull?.Replace(_cyrolorroot, string.Empty);
               modu.Folders.Add(folderdat);
             }
             catch
@@ -492,7 +492,7 @@ namespace Cyrolor.Update
         }
 
         // configuratiefiles backup (cyrolor root folder)
-        var folderconfigfiles = Path.Combine(_carmenroot, ConfigurationFilesFolder);
+        var folderconfigfiles = Path.Combine(_cyrolorroot, ConfigurationFilesFolder);
         if (Directory.Exists(folderconfigfiles))
         {
           // backup map maken
@@ -516,7 +516,7 @@ namespace Cyrolor.Update
         }
 
         // themes backup (cyrolor root folder)
-        var folderthemesfiles = Path.Combine(_carmenroot, ThemesFilesFolder);
+        var folderthemesfiles = Path.Combine(_cyrolorroot, ThemesFilesFolder);
         if (Directory.Exists(folderthemesfiles))
         {
           // backup map maken
@@ -676,7 +676,7 @@ namespace Cyrolor.Update
         using (Process myProcess = new Process())
         {
           myProcess.StartInfo.WorkingDirectory = _unzippath;
-          myProcess.StartInfo.Arguments = _carmenroot;
+          myProcess.StartInfo.Arguments = _cyrolorroot;
           myProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
           myProcess.StartInfo.FileName = cutupdatefile;
           myProcess.Start();
