@@ -13,7 +13,6 @@ using System.Reflection;
 using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 using System.Threading;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
@@ -813,8 +812,7 @@ namespace Cyrolor.Update
     }
 
 
-    [StructLayout(LayoutKind.Auto)]
-    struct microparameters
+    struct DirectoryCopyParameters
     {
       internal Func<FileInfo, bool> checkFileForCopy;
       internal Action<int, int> action;
@@ -822,17 +820,17 @@ namespace Cyrolor.Update
     }
     static void DirectoryCopy(string sourceDirName, string destDirName, Func<FileInfo, bool> checkFileForCopy, ref int filecounter, int totalfilestocopy, Action<int, int> action)
     {
-      var param = new microparameters
+      var param = new DirectoryCopyParameters
                   {
                     checkFileForCopy = checkFileForCopy,
                     action = action,
                     totalfilestocopy = totalfilestocopy
                   };
-      microdircopy(sourceDirName, destDirName, ref filecounter, ref param);
+      DirectoryCopyRecursive(sourceDirName, destDirName, ref filecounter, ref param);
     }
 
 
-    static void microdircopy(string source, string dest, ref int counter, ref microparameters param)
+    static void DirectoryCopyRecursive(string source, string dest, ref int counter, ref DirectoryCopyParameters param)
     {
       if (!Directory.Exists(dest))
       {
@@ -863,7 +861,7 @@ namespace Cyrolor.Update
       for (var d = 0; d < dirs.Length; d++)
       {
         string dirname = Path.Combine(dest, dirs[d].Name);
-        microdircopy(dirs[d].FullName, dirname, ref counter, ref param);
+        DirectoryCopyRecursive(dirs[d].FullName, dirname, ref counter, ref param);
       }
     }
 
