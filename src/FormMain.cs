@@ -686,8 +686,8 @@ namespace Cyrolor.Update
         }
       }
 
-      bool _stoppedCommSrv = false;
-      bool _startserver = false;
+      bool startedCommSrv = false;
+      bool startedServer = false;
       if (checkBoxXStopStartCommSrv.Checked)
       {
         if (_modules.First(a => a.Module == CyrolorModulesEnum.CommunicationServices).AvailableOnSystem)
@@ -700,7 +700,7 @@ namespace Cyrolor.Update
               if (scommserv.StartType != ServiceStartMode.Disabled)
               {
                 scommserv.Start();
-                _stoppedCommSrv = true;
+                startedCommSrv = true;
               }
             }
           }
@@ -718,17 +718,17 @@ namespace Cyrolor.Update
             myProcess.StartInfo.WorkingDirectory = Environment.GetEnvironmentVariable("windir");
             myProcess.StartInfo.Arguments = Path.Combine(modu.Folders[0].FolderFull, modu.Executable);
             myProcess.Start();
-            _startserver = true;
+            startedServer = true;
           }
         }
       }
       
       var  releasetext = "Gereed.";
-      if (_stoppedCommSrv && _startserver)
+      if (startedCommSrv && startedServer)
         releasetext += " Server en communicatie service gestart.";
-      else if (_stoppedCommSrv)
+      else if (startedCommSrv)
         releasetext += " Communicatie service gestart.";
-      else if (_startserver)
+      else if (startedServer)
         releasetext += " Server gestart.";
       ucStatusUpdaten.TaskInfo = releasetext;
       ucStatusUpdaten.SetStatus(UserControls.UCStatus.StatusEnum.Success);
