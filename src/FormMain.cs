@@ -669,15 +669,15 @@ namespace Cyrolor.Update
       }
 
       // start custom update als die bestaat
-      var cutupdatefile = Path.Combine(_unzippath, @"CustomUpdate.exe");
-      if (File.Exists(cutupdatefile))
+      var customupdatefile = Path.Combine(_unzippath, @"CustomUpdate.exe");
+      if (File.Exists(customupdatefile))
       {
         using (Process myProcess = new Process())
         {
           myProcess.StartInfo.WorkingDirectory = _unzippath;
           myProcess.StartInfo.Arguments = _cyrolorroot;
           myProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-          myProcess.StartInfo.FileName = cutupdatefile;
+          myProcess.StartInfo.FileName = customupdatefile;
           myProcess.Start();
           while (!myProcess.HasExited)
           {
