@@ -84,7 +84,7 @@ namespace Cyrolor.Update
         timer.Dispose();
         // Run code in original thread
         context.Post(ignore2 => Start(), null);
-      }, null, TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(-1));
+      }, null, TimeSpan.FromSeconds(1), Timeout.InfiniteTimeSpan);
     }
 
     private void Start()
