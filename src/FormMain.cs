@@ -139,7 +139,7 @@ namespace Cyrolor.Update
         _backuproot = frm.BackupFolder;
       }
 
-      if (!DowloadRelease())
+      if (!DownloadRelease())
       {
         if (this.IsDisposed || this.Disposing)
           return;
@@ -318,7 +318,7 @@ namespace Cyrolor.Update
       return true;
     }
 
-    public bool DowloadRelease()
+    public bool DownloadRelease()
     {
       ucStatus2DownloadCyrolor.SetStatus(UserControls.UCStatus.StatusEnum.Running);
       bool error = false;
@@ -338,9 +338,9 @@ namespace Cyrolor.Update
                                           ucStatus2DownloadCyrolor.TaskInfo = e.Error.Message;
                                           ucStatus2DownloadCyrolor.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
                                         };
-        var destionationfile = Path.Combine(_settingsroot, "Release.zip");
+        var destinationfile = Path.Combine(_settingsroot, "Release.zip");
         var url = new Uri($"{ConfigurationManager.AppSettings["Main.UpdateHost"]}/api/cyrolor/download?id={_newReleaseData.ID}&Beta={_beta}");
-        client.DownloadFileAsync(url, destionationfile);
+        client.DownloadFileAsync(url, destinationfile);
 
         while (client.IsBusy)
         {
@@ -351,13 +351,13 @@ namespace Cyrolor.Update
             return false;
           }
         }
-        if (string.IsNullOrEmpty(destionationfile))
+        if (string.IsNullOrEmpty(destinationfile))
         {
           ucStatus2DownloadCyrolor.TaskInfo = @"Update bestand niet gevonden.";
           ucStatus2DownloadCyrolor.SetStatus(UserControls.UCStatus.StatusEnum.Failed);
           return false;
         }
-        var fi = new FileInfo(destionationfile);
+        var fi = new FileInfo(destinationfile);
         if (!fi.Exists || fi.Length < 10000)
         {
           ucStatus2DownloadCyrolor.TaskInfo = @"Update bestand niet gevonden.";
@@ -372,7 +372,7 @@ namespace Cyrolor.Update
                                         if (Directory.Exists(_unzippath))
                                           Directory.Delete(_unzippath, true);
                                         Directory.CreateDirectory(_unzippath);
-                                        ZipFile.ExtractToDirectory(destionationfile, _unzippath);
+                                        ZipFile.ExtractToDirectory(destinationfile, _unzippath);
                                         // mapnamen toekennen aan _modules[].ReleaseFolder
                                         var releasefolders = new DirectoryInfo(_unzippath).GetDirectories();
                                         foreach (var folder in releasefolders)
@@ -466,11 +466,11 @@ namespace Cyrolor.Update
       {
         var folderstobackup = _modules.Where(a => a.AvailableOnSystem);
         ucStatusUpdaten.TaskInfo = @"Backup maken...0%";
-        var backupdestionation = Path.Combine(_backuproot, DateTime.Now.ToString("dd-MM-yyyy HH_mm"));
+        var backupdestination = Path.Combine(_backuproot, DateTime.Now.ToString("dd-MM-yyyy HH_mm"));
         try
         {
-          if (!Directory.Exists(backupdestionation))
-            Directory.CreateDirectory(backupdestionation);
+          if (!Directory.Exists(backupdestination))
+            Directory.CreateDirectory(backupdestination);
         }
         catch (Exception ex)
         {
@@ -478,7 +478,7 @@ namespace Cyrolor.Update
           ucStatusUpdaten.TaskInfo = ex.Message;
           return false;
         }
-        var t = Task.Factory.StartNew(() => { SelectedDirectoryCopy(folderstobackup, backupdestionation, (counter1, totalfiles) => { Invoke(new Action(() => { ucStatusUpdaten.TaskInfo = string.Format(@"Backup maken...{0}%", counter1 * 100 / totalfiles); })); }); });
+        var t = Task.Factory.StartNew(() => { SelectedDirectoryCopy(folderstobackup, backupdestination, (counter1, totalfiles) => { Invoke(new Action(() => { ucStatusUpdaten.TaskInfo = string.Format(@"Backup maken...{0}%", counter1 * 100 / totalfiles); })); }); });
         while (!t.IsCompleted)
         {
           Application.DoEvents();
@@ -495,7 +495,7 @@ namespace Cyrolor.Update
         if (Directory.Exists(folderconfigfiles))
         {
           // backup map maken
-          var backupFolderConfigFiles = Path.Combine(backupdestionation, ConfigurationFilesFolder);
+          var backupFolderConfigFiles = Path.Combine(backupdestination, ConfigurationFilesFolder);
           if (!Directory.Exists(backupFolderConfigFiles))
             Directory.CreateDirectory(backupFolderConfigFiles);
 
@@ -519,7 +519,7 @@ namespace Cyrolor.Update
         if (Directory.Exists(folderthemesfiles))
         {
           // backup map maken
-          var backupFolderThemesFiles = Path.Combine(backupdestionation, ThemesFilesFolder);
+          var backupFolderThemesFiles = Path.Combine(backupdestination, ThemesFilesFolder);
           if (!Directory.Exists(backupFolderThemesFiles))
             Directory.CreateDirectory(backupFolderThemesFiles);
 

@@ -107,7 +107,7 @@ namespace Cyrolor.Update.Tests
         SetSettings(root, host: server.Host);
         using (var form = ShowFormMain())
         {
-          Assert.That(form.DowloadRelease(), Is.True);
+          Assert.That(form.DownloadRelease(), Is.True);
           Assert.That(Step(form, "ucStatus2DownloadCyrolor"), Is.EqualTo("Gereed."));
           Assert.That(File.ReadAllBytes(Path.Combine(SettingsRoot, "Release", "Server", "Data.bin")), Has.Length.EqualTo(20000));
           Assert.That(File.Exists(Path.Combine(SettingsRoot, "Release", "CommunicationServices", "CyrolorCommunicationService.exe")), Is.True);
@@ -115,7 +115,7 @@ namespace Cyrolor.Update.Tests
         NewRelease(releases, "stable", 2, 100);
         using (var form = ShowFormMain())
         {
-          Assert.That(form.DowloadRelease(), Is.False);
+          Assert.That(form.DownloadRelease(), Is.False);
           Assert.That(Step(form, "ucStatus2DownloadCyrolor"), Is.EqualTo("Update bestand niet gevonden."));
         }
       }
@@ -153,7 +153,7 @@ namespace Cyrolor.Update.Tests
         SetSettings(root, backup, host: server.Host);
         using (var form = ShowFormMain())
         {
-          Assert.That(form.DowloadRelease(), Is.True);
+          Assert.That(form.DownloadRelease(), Is.True);
           Assert.That(form.Updaten(), Is.True);
           Assert.That(Step(form, "ucStatusUpdaten"), Is.EqualTo("Gereed. Server en communicatie service gestart."));
           foreach (var folder in folders)
@@ -197,7 +197,7 @@ namespace Cyrolor.Update.Tests
           SetSettings(root, host: server.Host);
           using (var form = ShowFormMain())
           {
-            Assert.That(form.DowloadRelease(), Is.True);
+            Assert.That(form.DownloadRelease(), Is.True);
             Assert.That(form.Updaten(), Is.False);
             Assert.That(Step(form, "ucStatusUpdaten"), Is.EqualTo("De release bevat geen map Server."));
           }
@@ -205,7 +205,7 @@ namespace Cyrolor.Update.Tests
           SetSettings(root, saved, host: server.Host);
           using (var form = ShowFormMain())
           {
-            Assert.That(form.DowloadRelease(), Is.True);
+            Assert.That(form.DownloadRelease(), Is.True);
             // the saved copies' folder, then the folder of this minute's copy, cannot be written
             Lock(saved, true);
             Assert.That(form.Updaten(), Is.False);
