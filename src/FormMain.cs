@@ -837,10 +837,8 @@ namespace Cyrolor.Update
         Directory.CreateDirectory(dest);
       }
       var dirinfo = new DirectoryInfo(source);
-      var fileinfoarray = dirinfo.GetFiles();
-      for (var f = 0; f < fileinfoarray.Length; f++)
+      foreach (var file in dirinfo.GetFiles())
       {
-        var file = fileinfoarray[f];
         if (param.checkFileForCopy == null || param.checkFileForCopy(file))
         {
           counter++;
@@ -857,11 +855,10 @@ namespace Cyrolor.Update
       }
       param.action?.Invoke(counter, param.totalfilestocopy);
       // recursief voor subdir's
-      var dirs = dirinfo.GetDirectories();
-      for (var d = 0; d < dirs.Length; d++)
+      foreach (var subdir in dirinfo.GetDirectories())
       {
-        string dirname = Path.Combine(dest, dirs[d].Name);
-        DirectoryCopyRecursive(dirs[d].FullName, dirname, ref counter, ref param);
+        string dirname = Path.Combine(dest, subdir.Name);
+        DirectoryCopyRecursive(subdir.FullName, dirname, ref counter, ref param);
       }
     }
 
