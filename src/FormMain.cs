@@ -478,7 +478,7 @@ namespace Cyrolor.Update
           ucStatusUpdaten.TaskInfo = ex.Message;
           return false;
         }
-        var t = Task.Factory.StartNew(() => { SelectedDirectoryCopy(folderstobackup, backupdestination, (counter1, totalfiles) => { Invoke(new Action(() => { ucStatusUpdaten.TaskInfo = string.Format(@"Backup maken...{0}%", counter1 * 100 / totalfiles); })); }); });
+        var t = Task.Factory.StartNew(() => { SelectedDirectoryCopy(folderstobackup, backupdestination, (counter, totalfiles) => { Invoke(new Action(() => { ucStatusUpdaten.TaskInfo = string.Format(@"Backup maken...{0}%", counter * 100 / totalfiles); })); }); });
         while (!t.IsCompleted)
         {
           Application.DoEvents();
@@ -568,7 +568,7 @@ namespace Cyrolor.Update
       // update uitvoeren
       var t1 = Task.Factory.StartNew(() =>
                                      {
-                                       var counter2 = 0;
+                                       var filecounter = 0;
                                        foreach (var module in _modules.Where(a => a.AvailableOnSystem))
                                        {
                                          if (stopprocess)
@@ -611,7 +611,7 @@ namespace Cyrolor.Update
                                            {
                                              subdir.Delete(true);
                                            }
-                                           DirectoryCopy(module.ReleaseFolder, moduleFolderItem.FolderFull, FileForCopy, ref counter2, totalfilesrelease, (counter, totalfiles) =>
+                                           DirectoryCopy(module.ReleaseFolder, moduleFolderItem.FolderFull, FileForCopy, ref filecounter, totalfilesrelease, (counter, totalfiles) =>
                                                                                                                                                             {
                                                                                                                                                               Invoke(new Action(() =>
                                                                                                                                                                                 {
@@ -783,13 +783,13 @@ namespace Cyrolor.Update
           totalfiles += CountFilesinDirectory(modufolder.FolderFull);
         }
       }
-      var counter1 = 0;
+      var filecounter = 0;
       foreach (var modu in sourceFolder)
       {
         foreach (var modufolder in modu.Folders)
         {
           var targetdir = Path.Combine(backupRootFolder, modufolder.Folder.TrimStart(Path.DirectorySeparatorChar));
-          DirectoryCopy(modufolder.FolderFull, targetdir, null, ref counter1, totalfiles, action);
+          DirectoryCopy(modufolder.FolderFull, targetdir, null, ref filecounter, totalfiles, action);
         }
       }
     }
